@@ -1,0 +1,59 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CheckBox : MonoBehaviour
+{
+  public EnemyMovement enemy;
+  private float canAttack;
+  private float offset = 2f;
+  private BoxHealth hearth;
+  private Collider[] cols;
+
+  public void Update()
+  {
+    cols = Physics.OverlapSphere(transform.position + (transform.forward * offset), 1f);
+  }
+
+  /// <summary>
+  /// Stops the linked enemy when it touches a box and clears the cooldown so it hits at once.
+  /// </summary>
+  public void OnTriggerEnter(Collider checkbox)
+  {
+    if (checkbox.gameObject.CompareTag("Box"))
+    {
+      enemy.enabled = false;
+      canAttack = 0f;
+    }
+  }
+
+  public void OnTriggerStay(Collider checkbox)
+  {
+    // Only the coroutine resets canAttack to zero, so a box takes 1 damage per second at most.
+    if (checkbox.gameObject.CompareTag("Box") && canAttack == 0f)
+    {
+      hearth = checkbox.GetComponent<BoxHealth>();
+      if (hearth != null)
+      {
+        hearth.health -= 1;
+        canAttack = 3f;
+        StartCoroutine(Black());
+      }
+    }
+  }
+
+  private IEnumerator Black()
+  {
+    yield return new WaitForSeconds(1f);
+    this.canAttack = 0f;
+  }
+
+  void OnDrawGizmos()
+  {
+    if (Gizmos.color != Color.red)
+    {
+      Gizmos.color = Color.red;
+    }
+    Gizmos.DrawSphere(transform.position + (transform.forward * offset), 1f);
+  }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class projectile : MonoBehaviour
+{
+  public Rigidbody rb;
+  public float thrust = 10f;
+  public bool isFriendly = true;
+  private GameObject respawn;
+  public Transform target;
+
+  // Update is called once per frame
+  void Update()
+  {
+    // Overwritten each frame, but only Start reads it.
+    respawn = GameObject.FindWithTag("Enemy");
+  }
+
+  void Start()
+  {
+    if (target != null)
+    {
+      this.transform.LookAt(target.position);
+      rb = GetComponent<Rigidbody>();
+    }
+    else
+    {
+      // With no given target, aims at any object tagged Enemy; if there is none this throws.
+      respawn = GameObject.FindWithTag("Enemy");
+      Transform targetfound = respawn.transform;
+      this.transform.LookAt(targetfound.position);
+      rb = GetComponent<Rigidbody>();
+    }
+  }
+
+  void FixedUpdate()
+  {
+    // The force is applied every physics step, so the projectile keeps speeding up along its
+    // facing.
+    rb.AddForce(transform.forward * thrust);
+  }
+
+  private void OnTriggerEnter(Collider projec)
+  {
+    // isFriendly decides the side: friendly shots hit enemies, other shots hit boxes.
+    if (projec.gameObject.CompareTag("Enemy") && isFriendly)
+    {
+      var enemy = projec.GetComponent<Enemy>();
+      if (enemy != null)
+      {
+        enemy.health -= 1;
+        Destroy(gameObject);
+      }
+    }
+    else if (projec.gameObject.CompareTag("Box") && !isFriendly)
+    {
+      var box = projec.GetComponent<BoxHealth>();
+      if (box != null)
+      {
+        box.health -= 1;
+        Destroy(gameObject);
+      }
+    }
+  }
+}
