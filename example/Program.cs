@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Console host: builds the level, then plays one line of held keys at a time from standard input
+/// and prints the screen after each. An optional first argument is the random seed.
+/// </summary>
+public static class Program
+{
+  public static void Main(string[] args)
+  {
+    if (args.Length > 0)
+    {
+      UnityEngine.Random.InitState(int.Parse(args[0]));
+    }
+    var level = new Level();
+    string line;
+    while ((line = Console.ReadLine()) != null)
+    {
+      string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+      var keys = new List<KeyCode>();
+      float seconds = 0;
+      for (int i = 0; i < words.Length; i++)
+      {
+        string key = Array.Find(Enum.GetNames<KeyCode>(), name => name.Equals(words[i], StringComparison.OrdinalIgnoreCase));
+        if (key != null)
+        {
+          keys.Add(Enum.Parse<KeyCode>(key));
+        }
+        else if (i < words.Length - 1 || !float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+        {
+          Console.WriteLine("Unknown key: " + words[i]);
+        }
+      }
+      level.Play(seconds, keys.ToArray());
+      Show(level);
+    }
+  }
+
+  static void Show(Level level)
+  {
+    Movement movement = level.crane.GetComponent<Movement>();
+    Console.WriteLine($"time {Time.time:F2}  crane {level.crane.transform.position}  camera {level.mainCamera.transform.position}");
+    Console.WriteLine($"ammo {movement.ammo}  held {level.magnet.GetComponent<Renderer>().material}");
+    foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
+    {
+      ShowHealth(enemy, enemy.health);
+    }
+    foreach (BoxHealth box in UnityEngine.Object.FindObjectsOfType<BoxHealth>())
+    {
+      ShowHealth(box, box.health);
+    }
+    foreach (HealthScript health in UnityEngine.Object.FindObjectsOfType<HealthScript>())
+    {
+      ShowHealth(health, health.health);
+    }
+    Engine.DrawGizmos();
+  }
+
+  static void ShowHealth(Component part, int health)
+  {
+    Console.WriteLine($"  {part.gameObject.name} at {part.transform.position} health {health}");
+  }
+}
