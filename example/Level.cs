@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>
-/// Builds the level that the scene would hold, with each field set as the editor's inspector would,
-/// and plays it frame by frame.
-/// </summary>
+// Builds the level that the scene would hold, each field set as the editor's inspector would, and plays it.
 public class Level
 {
   public const float Frame = 0.02f;
@@ -50,21 +47,15 @@ public class Level
     walker.AddComponent<CheckBox>().enemy = walk;
     AddBox(walker, new Vector3(1.5f, 1.5f, 1.5f), true);
 
-    green = Block("Green", walk);
-    green.GetComponent<BoxHealth>().isGreen = true;
-    blue = Block("Blue", walk);
-    blue.GetComponent<BoxHealth>().isBlue = true;
-    red = Block("Red", walk);
-    red.GetComponent<BoxHealth>().isRed = true;
-    red.GetComponent<BoxHealth>().swingingSword = sword;
-    black = Block("Black", walk);
-    black.GetComponent<BoxHealth>().isBlack = true;
-    black.GetComponent<BoxHealth>().explosionEffect = explosion;
+    green = Block("Green", walk, box => box.isGreen = true);
+    blue = Block("Blue", walk, box => box.isBlue = true);
+    red = Block("Red", walk, box => { box.isRed = true; box.swingingSword = sword; });
+    black = Block("Black", walk, box => { box.isBlack = true; box.explosionEffect = explosion; });
 
     cameraRig = Make("CameraRig", Vector3.zero);
-    mainCamera = Child("Main Camera", cameraRig, new Vector3(0, 12, -14));
+    mainCamera = Make("Main Camera", new Vector3(0, 12, -14), "Untagged", cameraRig);
     crane = Make("Crane", new Vector3(0, 6, 0));
-    magnet = Child("Magnet", crane, new Vector3(0, -1, 0));
+    magnet = Make("Magnet", new Vector3(0, -1, 0), "Untagged", crane);
     magnet.AddComponent<Renderer>();
     Movement movement = crane.AddComponent<Movement>();
     movement.crane = crane;
@@ -75,37 +66,32 @@ public class Level
     movement.blockPrefabs = new List<GameObject> { green, blue, red, black };
     movement.blockMaterials = new List<Material> { new Material("Green"), new Material("Blue"), new Material("Red"), new Material("Black") };
     movement.moveSpeed = 5;
-    movement.cameraSpeed = 1;
-    movement.ammo = 3;
-    movement.ammoReloadSpeed = 0.5f;
 
     spawnerRig = Make("SpawnerRig", Vector3.zero);
-    spawner = Child("Spawner", spawnerRig, new Vector3(0, 0.5f, 20));
+    spawner = Make("Spawner", new Vector3(0, 0.5f, 20), "Untagged", spawnerRig);
     EnemySpawner spawning = spawner.AddComponent<EnemySpawner>();
     spawning.enemyPrefabs = new List<GameObject> { fast, tanky, range };
     spawning.enemyOdds = new List<int> { 60, 90, 100 };
     spawning.enemySpawnerParent = spawnerRig;
   }
 
-  /// <summary>
-  /// Holds keys for the given seconds, one frame at the least; they go down anew in the first frame.
-  /// </summary>
+  // Holds the keys for the seconds given, one frame at the least; they go down anew in its first frame.
   public void Play(float seconds, params KeyCode[] keys)
   {
     Input.SetKeys(new KeyCode[0]);
-    int frames = Math.Max(1, (int)Math.Round(seconds / Frame));
-    for (int i = 0; i < frames; i++)
+    for (int i = Math.Max(1, (int)Math.Round(seconds / Frame)); i > 0; i--)
     {
       Input.SetKeys(keys);
       Engine.Step(Frame);
     }
   }
 
-  static GameObject Make(string name, Vector3 position, string tag = "Untagged")
+  static GameObject Make(string name, Vector3 localPosition, string tag = "Untagged", GameObject parent = null)
   {
     var made = new GameObject(name);
     made.tag = tag;
-    made.transform.position = position;
+    made.transform.SetParent(parent?.transform);
+    made.transform.localPosition = localPosition;
     return made;
   }
 
@@ -116,14 +102,6 @@ public class Level
     return prefab;
   }
 
-  static GameObject Child(string name, GameObject parent, Vector3 localPosition)
-  {
-    var child = new GameObject(name);
-    child.transform.SetParent(parent.transform);
-    child.transform.localPosition = localPosition;
-    return child;
-  }
-
   static Collider AddBox(GameObject owner, Vector3 size, bool isTrigger)
   {
     Collider box = owner.AddComponent<Collider>();
@@ -132,12 +110,13 @@ public class Level
     return box;
   }
 
-  GameObject Block(string name, EnemyMovement walk)
+  GameObject Block(string name, EnemyMovement walk, Action<BoxHealth> colour)
   {
     GameObject block = Prefab(name, "Box");
     BoxHealth health = block.AddComponent<BoxHealth>();
     health.blockDestroyedEffect = debris;
     health.enemy = walk;
+    colour(health);
     block.AddComponent<Rigidbody>();
     AddBox(block, Vector3.one, false);
     return block;

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
-/// <summary>
-/// Console host: builds the level, then plays one line of held keys at a time from standard input
-/// and prints the screen after each. An optional first argument is the random seed.
-/// </summary>
+// Console host: builds the level, then plays each line of held keys read from standard input and
+// prints the screen after it. An optional first argument is the random seed.
 public static class Program
 {
   public static void Main(string[] args)
@@ -44,23 +43,14 @@ public static class Program
     Movement movement = level.crane.GetComponent<Movement>();
     Console.WriteLine($"time {Time.time:F2}  crane {level.crane.transform.position}  camera {level.mainCamera.transform.position}");
     Console.WriteLine($"ammo {movement.ammo}  held {level.magnet.GetComponent<Renderer>().material}");
-    foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
+    foreach (MonoBehaviour part in Object.FindObjectsOfType<MonoBehaviour>())
     {
-      ShowHealth(enemy, enemy.health);
-    }
-    foreach (BoxHealth box in UnityEngine.Object.FindObjectsOfType<BoxHealth>())
-    {
-      ShowHealth(box, box.health);
-    }
-    foreach (HealthScript health in UnityEngine.Object.FindObjectsOfType<HealthScript>())
-    {
-      ShowHealth(health, health.health);
+      int? health = part switch { Enemy e => e.health, BoxHealth b => b.health, HealthScript h => h.health, _ => null };
+      if (health != null)
+      {
+        Console.WriteLine($"  {part.gameObject.name} at {part.transform.position} health {health}");
+      }
     }
     Engine.DrawGizmos();
-  }
-
-  static void ShowHealth(Component part, int health)
-  {
-    Console.WriteLine($"  {part.gameObject.name} at {part.transform.position} health {health}");
   }
 }

@@ -2,104 +2,95 @@
 // which here only keep what they are given or print it.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Material : Object
 {
-  public class Material : Object
+  public Material(string name)
   {
-    public Material(string name)
-    {
-      this.name = name;
-    }
-  }
-
-  public class Renderer : Component
-  {
-    public Material material;
-  }
-
-  public class Camera : Behaviour
-  {
-  }
-
-  public class CharacterController : Component
-  {
-  }
-
-  public class AudioClip : Object
-  {
-  }
-
-  public class AudioSource : Behaviour
-  {
-    public AudioClip clip;
-    public float volume;
-
-    public void PlayOneShot(AudioClip clip, float volumeScale)
-    {
-      this.clip = clip;
-      volume = volumeScale;
-    }
-  }
-
-  public class Animator : Behaviour
-  {
-    public string trigger;
-    public string boolName;
-    public bool boolValue;
-
-    public void SetTrigger(string name) => trigger = name;
-
-    public void SetBool(string name, bool value)
-    {
-      boolName = name;
-      boolValue = value;
-    }
-  }
-
-  public static class Gizmos
-  {
-    public static Color color = new Color(1, 1, 1, 1);
-
-    public static void DrawSphere(Vector3 center, float radius)
-    {
-      Console.WriteLine("Gizmo sphere " + color + " at " + center + " radius " + radius);
-    }
-  }
-
-  public static class Debug
-  {
-    public static void Log(object message) => Console.WriteLine(message);
-  }
-
-  public class WaitForSeconds
-  {
-    public float seconds;
-
-    public WaitForSeconds(float seconds)
-    {
-      this.seconds = seconds;
-    }
-  }
-
-  public class SerializeField : Attribute
-  {
-  }
-
-  public class RequireComponent : Attribute
-  {
-    public Type type;
-
-    public RequireComponent(Type type)
-    {
-      this.type = type;
-    }
+    this.name = name;
   }
 }
 
-namespace UnityEngine.UI
+public class Renderer : Component
 {
-  // The scripts import this namespace and use nothing in it; a namespace with no type would not exist.
-  class Placeholder
+  public Material material;
+}
+
+public class Camera : Behaviour
+{
+}
+
+public class CharacterController : Component
+{
+}
+
+public class AudioClip : Object
+{
+}
+
+public class AudioSource : Behaviour
+{
+  public AudioClip clip;
+  public float volume;
+
+  public void PlayOneShot(AudioClip clip, float volumeScale)
   {
+    this.clip = clip;
+    volume = volumeScale;
+  }
+}
+
+public class Animator : Behaviour
+{
+  public string trigger;
+  public string boolName;
+  public bool boolValue;
+
+  public void SetTrigger(string name) => trigger = name;
+
+  public void SetBool(string name, bool value)
+  {
+    boolName = name;
+    boolValue = value;
+  }
+}
+
+public static class Gizmos
+{
+  public static Color color = new Color(1, 1, 1, 1);
+
+  public static void DrawSphere(Vector3 center, float radius)
+  {
+    Console.WriteLine("Gizmo sphere " + color + " at " + center + " radius " + radius);
+  }
+}
+
+public static class Debug
+{
+  public static void Log(object message) => Console.WriteLine(message);
+}
+
+public class WaitForSeconds
+{
+  public float seconds;
+
+  public WaitForSeconds(float seconds)
+  {
+    this.seconds = seconds;
+  }
+}
+
+public class SerializeField : Attribute
+{
+}
+
+public class RequireComponent : Attribute
+{
+  public Type type;
+
+  public RequireComponent(Type type)
+  {
+    this.type = type;
   }
 }
