@@ -8,9 +8,8 @@ public class EnemyMovement : MonoBehaviour
   // Update is called once per frame
   void Update()
   {
-    // The start point is the origin of each step, so this object stays about one step from
-    // startPoint and does not move forward.
-    this.transform.position = Vector3.MoveTowards(startPoint.transform.position, princess.transform.position, 3 * Time.deltaTime);
+    // Each step starts from where this object is, so it walks on toward the princess.
+    this.transform.position = Vector3.MoveTowards(this.transform.position, princess.transform.position, 3 * Time.deltaTime);
     this.transform.LookAt(princess.transform.position);
   }
 }
