@@ -20,7 +20,7 @@ public class Enemy : MonoBehaviour
   private bool isAttackOnCooldown = false;
 
   /// <summary>
-  /// Awake chooses speed, damage, health, reach and attack interval from this value.
+  /// Start chooses speed, damage, health, reach and attack interval from this value.
   /// </summary>
   public enum EnemyType
   {
@@ -37,13 +37,13 @@ public class Enemy : MonoBehaviour
     this.mEnemyType = typeOfEnemy;
   }
 
-  private void Awake()
+  private void Start()
   {
     this.princess = GameObject.FindGameObjectWithTag("Princess").transform;
     this.mAnimator = this.GetComponent<Animator>();
     this.audioSource = this.GetComponent<AudioSource>();
-    // This runs in Awake, so ChangeEnemyType called after spawning no longer changes the stats;
-    // set the type on the prefab instead.
+    // This runs in Start, before the first Update, so ChangeEnemyType called right after spawning
+    // still sets the stats.
     switch (this.mEnemyType)
     {
       case EnemyType.fast:
@@ -179,7 +179,7 @@ public class Enemy : MonoBehaviour
   }
 
   /// <summary>
-  /// These values must match collisionDetectionScale in Awake, or the gizmo shows the wrong area.
+  /// These values must match collisionDetectionScale in Start, or the gizmo shows the wrong area.
   /// </summary>
   private void OnDrawGizmos()
   {
