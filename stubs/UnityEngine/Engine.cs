@@ -87,7 +87,7 @@ public static class Engine
 
   static void Broadcast(List<MonoBehaviour> behaviours, string message)
   {
-    foreach (MonoBehaviour behaviour in behaviours.Where(b => b.enabled && b.started && !b.destroyed))
+    foreach (MonoBehaviour behaviour in behaviours.Where(b => b.enabled && b.started))
     {
       Send(behaviour, message);
     }
