@@ -24,10 +24,13 @@ public class projectile : MonoBehaviour
     }
     else
     {
-      // With no given target, aims at any object tagged Enemy; if there is none this throws.
+      // With no given target, aims at any object tagged Enemy; with none it flies straight on.
       respawn = GameObject.FindWithTag("Enemy");
-      Transform targetfound = respawn.transform;
-      this.transform.LookAt(targetfound.position);
+      if (respawn != null)
+      {
+        Transform targetfound = respawn.transform;
+        this.transform.LookAt(targetfound.position);
+      }
       rb = GetComponent<Rigidbody>();
     }
   }

@@ -225,6 +225,9 @@ public class GameTests
     Assert.Single(All<projectile>());
     level.Play(0.2f);
     Assert.Empty(All<projectile>());
+    Transform stray = Spawn<Transform>(level.ammo, 0, 0);
+    level.Play(1);
+    Assert.True(stray.position.z > 1);
   }
 
   [Fact]
