@@ -135,8 +135,8 @@ public class Enemy : MonoBehaviour
   }
 
   /// <summary>
-  /// Reports whether a Box lies in the probe sphere, and picks the nearest box only when there is
-  /// no current target.
+  /// Reports whether a Box lies in the probe sphere, and picks the nearest box when there is no
+  /// current target or it is not in the sphere.
   /// </summary>
   private bool InAttackRange()
   {
@@ -161,8 +161,8 @@ public class Enemy : MonoBehaviour
         }
       }
     }
-    // if we dont have a target then we should pick one.
-    if (currentTarget == null && result)
+    // if we dont have a target in reach then we should pick one.
+    if ((currentTarget == null || !System.Array.Exists(array, c => c.gameObject == currentTarget.gameObject)) && result)
     {
       currentTarget = array[i].GetComponent<BoxHealth>();
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not the engine itself): rendering, sound, animation, gizmos and attributes,
-// which here only keep what they are given or print it.
+// which here keep, print or drop what they are given.
 using System;
 
 namespace UnityEngine;
@@ -31,28 +31,19 @@ public class AudioClip : Object
 
 public class AudioSource : Behaviour
 {
-  public AudioClip clip;
-  public float volume;
-
   public void PlayOneShot(AudioClip clip, float volumeScale)
   {
-    this.clip = clip;
-    volume = volumeScale;
   }
 }
 
 public class Animator : Behaviour
 {
   public string trigger;
-  public string boolName;
-  public bool boolValue;
 
   public void SetTrigger(string name) => trigger = name;
 
   public void SetBool(string name, bool value)
   {
-    boolName = name;
-    boolValue = value;
   }
 }
 
