@@ -27,7 +27,6 @@ public class Movement : MonoBehaviour
   // Use this for initialization
   void Start()
   {
-    CharacterController characterController = GetComponent<CharacterController>();
     magnetRenderer = magnet.GetComponent<Renderer>();
     for (int i = 0; i < 3; i++)
     {

@@ -21,10 +21,6 @@ public class Camera : Behaviour
 {
 }
 
-public class CharacterController : Component
-{
-}
-
 public class AudioClip : Object
 {
 }
