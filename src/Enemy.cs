@@ -8,7 +8,7 @@ public class Enemy : MonoBehaviour
   private int damage = 1;
   private float movementSpeed = 3f;
   private float collisionDetectionScale = 1f;
-  private float attackFreaquency = 5f;
+  private float attackFrequency = 5f;
   public int health = 3;
   private BoxHealth currentTarget;
   private AudioSource audioSource;
@@ -51,20 +51,20 @@ public class Enemy : MonoBehaviour
         this.damage = 1;
         this.health = 3;
         this.collisionDetectionScale = 1f;
-        this.attackFreaquency = 2f;
+        this.attackFrequency = 2f;
         break;
       case EnemyType.tanky:
         this.movementSpeed = 2f;
         this.damage = 3;
         this.health = 12;
-        this.attackFreaquency = 5f;
+        this.attackFrequency = 5f;
         this.collisionDetectionScale = 1f;
         break;
       case EnemyType.range:
         this.movementSpeed = 3f;
         this.damage = 1;
         this.health = 4;
-        this.attackFreaquency = 5f;
+        this.attackFrequency = 5f;
         // Range enemies probe a sphere of radius 5 centred 5 units ahead, reaching about 10 units
         // forward.
         this.collisionDetectionScale = 5f;
@@ -130,7 +130,7 @@ public class Enemy : MonoBehaviour
   private IEnumerator AttackCooldown()
   {
     isAttackOnCooldown = true;
-    yield return new WaitForSeconds(attackFreaquency);
+    yield return new WaitForSeconds(attackFrequency);
     isAttackOnCooldown = false;
   }
 

@@ -149,7 +149,7 @@ public class GameTests
     Enemy[] enemies = { fast, Spawn<Enemy>(level.tanky, 12, 20), Spawn<Enemy>(level.fast, 12, 20) };
     level.Play(Frame);
     var stats = enemies.Select(e => $"{e.mEnemyType} {Private<float>(e, "movementSpeed")} {Private<int>(e, "damage")} {e.health} "
-      + $"{Private<float>(e, "collisionDetectionScale")} {Private<float>(e, "attackFreaquency")}");
+      + $"{Private<float>(e, "collisionDetectionScale")} {Private<float>(e, "attackFrequency")}");
     Assert.Equal(new[] { "fast 5 1 3 1 2", "tanky 2 3 12 1 5", "range 3 1 4 5 5" }, stats);
   }
 
