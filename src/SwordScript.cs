@@ -4,20 +4,20 @@ public class SwordScript : MonoBehaviour
 {
   private void Awake()
   {
-    Rigidbody component = GetComponent<Rigidbody>();
+    Rigidbody rb = GetComponent<Rigidbody>();
     // A kinematic body without gravity is moved only by BoxHealth and still fires trigger events.
-    component.useGravity = false;
-    component.isKinematic = true;
+    rb.useGravity = false;
+    rb.isKinematic = true;
   }
 
   /// <summary>
   /// Every enemy that enters the blade loses 1 health.
   /// </summary>
-  private void OnTriggerEnter(Collider projec)
+  private void OnTriggerEnter(Collider other)
   {
-    if (projec.gameObject.CompareTag("Enemy"))
+    if (other.gameObject.CompareTag("Enemy"))
     {
-      var enemy = projec.GetComponent<Enemy>();
+      var enemy = other.GetComponent<Enemy>();
       if (enemy != null)
       {
         enemy.health -= 1;
