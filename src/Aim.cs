@@ -19,9 +19,9 @@ public class Aim : MonoBehaviour
     print(ammo);
   }
 
-  public void OnTriggerStay(Collider aimer)
+  public void OnTriggerStay(Collider other)
   {
-    if (aimer.gameObject.CompareTag("Enemy") && canAttack == 0f)
+    if (other.gameObject.CompareTag("Enemy") && canAttack == 0f)
     {
       Destroy(Instantiate(ammo, pos.transform.position, Quaternion.identity), 4f);
       // Any nonzero value blocks firing; only the coroutine resets it to zero.

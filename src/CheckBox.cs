@@ -7,7 +7,7 @@ public class CheckBox : MonoBehaviour
   public EnemyMovement enemy;
   private float canAttack;
   private float offset = 2f;
-  private BoxHealth hearth;
+  private BoxHealth box;
   private Collider[] cols;
 
   public void Update()
@@ -18,24 +18,24 @@ public class CheckBox : MonoBehaviour
   /// <summary>
   /// Stops the linked enemy when it touches a box and clears the cooldown so it hits at once.
   /// </summary>
-  public void OnTriggerEnter(Collider checkbox)
+  public void OnTriggerEnter(Collider other)
   {
-    if (checkbox.gameObject.CompareTag("Box"))
+    if (other.gameObject.CompareTag("Box"))
     {
       enemy.enabled = false;
       canAttack = 0f;
     }
   }
 
-  public void OnTriggerStay(Collider checkbox)
+  public void OnTriggerStay(Collider other)
   {
     // Only the coroutine resets canAttack to zero, so a box takes 1 damage per second at most.
-    if (checkbox.gameObject.CompareTag("Box") && canAttack == 0f)
+    if (other.gameObject.CompareTag("Box") && canAttack == 0f)
     {
-      hearth = checkbox.GetComponent<BoxHealth>();
-      if (hearth != null)
+      box = other.GetComponent<BoxHealth>();
+      if (box != null)
       {
-        hearth.health -= 1;
+        box.health -= 1;
         canAttack = 3f;
         StartCoroutine(Black());
       }

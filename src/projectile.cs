@@ -42,21 +42,21 @@ public class projectile : MonoBehaviour
     rb.AddForce(transform.forward * thrust);
   }
 
-  private void OnTriggerEnter(Collider projec)
+  private void OnTriggerEnter(Collider other)
   {
     // isFriendly decides the side: friendly shots hit enemies, other shots hit boxes.
-    if (projec.gameObject.CompareTag("Enemy") && isFriendly)
+    if (other.gameObject.CompareTag("Enemy") && isFriendly)
     {
-      var enemy = projec.GetComponent<Enemy>();
+      var enemy = other.GetComponent<Enemy>();
       if (enemy != null)
       {
         enemy.health -= 1;
         Destroy(gameObject);
       }
     }
-    else if (projec.gameObject.CompareTag("Box") && !isFriendly)
+    else if (other.gameObject.CompareTag("Box") && !isFriendly)
     {
-      var box = projec.GetComponent<BoxHealth>();
+      var box = other.GetComponent<BoxHealth>();
       if (box != null)
       {
         box.health -= 1;
