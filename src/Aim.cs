@@ -26,11 +26,11 @@ public class Aim : MonoBehaviour
       Destroy(Instantiate(ammo, pos.transform.position, Quaternion.identity), 4f);
       // Any nonzero value blocks firing; only the coroutine resets it to zero.
       canAttack = 3f;
-      StartCoroutine(Black());
+      StartCoroutine(AttackCooldown());
     }
   }
 
-  private IEnumerator Black()
+  private IEnumerator AttackCooldown()
   {
     yield return new WaitForSeconds(0.75f);
     this.canAttack = 0f;

@@ -37,12 +37,12 @@ public class CheckBox : MonoBehaviour
       {
         box.health -= 1;
         canAttack = 3f;
-        StartCoroutine(Black());
+        StartCoroutine(AttackCooldown());
       }
     }
   }
 
-  private IEnumerator Black()
+  private IEnumerator AttackCooldown()
   {
     yield return new WaitForSeconds(1f);
     this.canAttack = 0f;
