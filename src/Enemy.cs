@@ -113,9 +113,9 @@ public class Enemy : MonoBehaviour
       audioSource.PlayOneShot(mAttackSound, 2f);
       if (mEnemyType == EnemyType.range)
       {
-        GameObject gameObject = Instantiate(spearPrefab, transform.position, Quaternion.identity);
+        GameObject spear = Instantiate(spearPrefab, transform.position, Quaternion.identity);
         // The spear only gets a target; the projectile script deals the damage when it hits a box.
-        gameObject.GetComponent<projectile>().target = currentTarget.GetComponent<Transform>();
+        spear.GetComponent<projectile>().target = currentTarget.GetComponent<Transform>();
       }
       else
       {
