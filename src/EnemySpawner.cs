@@ -23,12 +23,12 @@ public class EnemySpawner : MonoBehaviour
   /// </summary>
   void Spawner()
   {
-    int num = Random.Range(0, 101);
+    int roll = Random.Range(0, 101);
     // If the roll is above every cutoff, the first prefab is spawned.
     var enemyPrefabToSpawn = enemyPrefabs[0];
     for (int i = 0; i < enemyOdds.Count; i++)
     {
-      if (num <= enemyOdds[i])
+      if (roll <= enemyOdds[i])
       {
         enemyPrefabToSpawn = enemyPrefabs[i];
         break;
