@@ -5,14 +5,14 @@ public class projectile : MonoBehaviour
   public Rigidbody rb;
   public float thrust = 10f;
   public bool isFriendly = true;
-  private GameObject respawn;
+  private GameObject foundEnemy;
   public Transform target;
 
   // Update is called once per frame
   void Update()
   {
     // Overwritten each frame, but only Start reads it.
-    respawn = GameObject.FindWithTag("Enemy");
+    foundEnemy = GameObject.FindWithTag("Enemy");
   }
 
   void Start()
@@ -25,11 +25,10 @@ public class projectile : MonoBehaviour
     else
     {
       // With no given target, aims at any object tagged Enemy; with none it flies straight on.
-      respawn = GameObject.FindWithTag("Enemy");
-      if (respawn != null)
+      foundEnemy = GameObject.FindWithTag("Enemy");
+      if (foundEnemy != null)
       {
-        Transform targetfound = respawn.transform;
-        this.transform.LookAt(targetfound.position);
+        this.transform.LookAt(foundEnemy.transform.position);
       }
       rb = GetComponent<Rigidbody>();
     }
