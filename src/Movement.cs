@@ -28,7 +28,7 @@ public class Movement : MonoBehaviour
   void Start()
   {
     magnetRenderer = magnet.GetComponent<Renderer>();
-    for (int i = 0; i < 3; i++)
+    for (int i = 0; i < blockQueue.Length; i++)
     {
       // blockMaterials must have at least as many entries as blockPrefabs, or indexing it here
       // throws.
