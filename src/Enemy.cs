@@ -188,22 +188,22 @@ public class Enemy : MonoBehaviour
       Gizmos.color = Color.red;
     }
     Vector3 position = Vector3.zero;
-    float num = 0f;
+    float radius = 0f;
     switch (mEnemyType)
     {
       case EnemyType.fast:
         position = transform.position + transform.forward * 1f;
-        num = 1f;
+        radius = 1f;
         break;
       case EnemyType.tanky:
         position = transform.position + transform.forward * 1f;
-        num = 1f;
+        radius = 1f;
         break;
       case EnemyType.range:
         position = transform.position + transform.forward * 5f;
-        num = 5f;
+        radius = 5f;
         break;
     }
-    Gizmos.DrawSphere(position, num);
+    Gizmos.DrawSphere(position, radius);
   }
 }
